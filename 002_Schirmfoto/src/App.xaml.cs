@@ -1,0 +1,171 @@
+using AbCommons.Factories;
+using AbCommons.Helper;
+using AbCommons.Interfaces;
+using AbCommons.Models;
+using AbCommons.UserInterface.Views.Dialogs;
+using AbCommons.UserInterface.Views.Windows;
+using AbDefault;
+using AbDefault.Factories;
+using AbDefault.Helper;
+using AbLanguage;
+using AbLanguage.Model;
+using AbLog.Commons.Interfaces;
+using AbRegistration;
+using AbRegistration.Commons.Model;
+using Autofac;
+using Autofac.Core;
+using Schirmfoto.Properties;
+using Schirmfoto.View.Dialogs;
+using Schirmfoto.View.Windows;
+using Schirmfoto.ViewModel.ViewModels;
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Windows;
+using Schirmfoto.Commons.Helper;
+using Schirmfoto.Commons.Model;
+
+namespace Schirmfoto
+{
+    public partial class App : AbstractApplication
+    {
+        /// <summary>
+        /// Null when the base settings object is not an AppSettings, so callers must tolerate null.
+        /// </summary>
+        public static AppSettings Settings => AbstractApplication.Settings as AppSettings;
+        protected override bool IsAccessToControlledFolderEnabled => true;
+        protected override bool IsSplashScreenEnabled => true;
+
+
+        protected override AppInformation CreateAppInformation()
+        {
+            return EvaluateCompilerFeatureFlags(AppInformationFactory.Create(Schirmfoto.Properties.Settings.Default.Properties));
+        }
+
+        protected override LanguageMeta InitializeLanguage(string language = null, IAbLog logger = null)
+        {
+            Language = new Language(language, logger, "Schirmfoto.Commons");
+            Log?.Info("Language initialized");
+
+            return Language.SelectedLanguage;
+        }
+
+
+        protected override string GetSplashScreenResourcePath()
+        {
+            if (Language.IsGermanSelected) {
+                return "/Resources/Images/splashscreen_de.png";
+            }
+            return "/Resources/Images/splashscreen_en.png";
+        }
+
+
+        protected override Window CreateMainWindow()
+        {
+            return new MainWindow();
+        }
+
+        protected override void MainWindow_Closing(object sender, CancelEventArgs e)
+        {
+            // The cleanup below runs only on an ordinary close, not when the app shuts down on
+            // behalf of another instance.
+            if (!IsShuttingDownFromSingleInstance) {
+                ProgramDefaultDirectoryHelper.FlushOutputFolderFromSchirmfoto(Log, Settings.ProgramDefaultDirectory);
+                StoreWindowSizeAndPosition(sender as Window);
+                if (AppInformation.Features.TipScreen) ShowTipScreen();
+            }
+        }
+
+        protected override ISettings InitializeSettings(AppInformation appInformation)
+        {
+            var settingsPath = ApplicationPathHelper.GetApplicationJsonSettingsPath(appInformation);
+            // Start from a fresh instance bound to the path, so a missing or unreadable file still
+            // yields usable settings.
+            var settings = new AppSettings(settingsPath);
+
+            try {
+                if (File.Exists(settingsPath)) {
+                    // A null result from Load keeps the fresh instance.
+                    settings = AppSettings.Load(settingsPath) ?? settings;
+                }
+            }
+            catch (Exception ex) {
+                // A broken file is logged and backed up, and startup goes on with default settings
+                // instead of failing.
+                Log?.Error("Loading settings failed!", ex);
+                SettingsFileBackupHelper.BackupInvalidSettingsFile(Log, settingsPath);
+            }
+
+            return settings;
+        }
+
+        protected override void AppInitialization()
+        {
+            Bootstrapper.BuildDiContainer();
+
+            ProgramDefaultDirectoryHelper.PrepareProgramDefaultDirectory(Log, Settings);
+        }
+
+        /// <summary>
+        /// Both the running executable and CaptureAndTray.exe beside it are listed for controlled
+        /// folder access.
+        /// </summary>
+        protected override IList<string> ListExecutableForControlledFolderAccess()
+        {
+            List<string> executables = new List<string>();
+
+
+            executables.Add(Path.Combine(Process.GetCurrentProcess().MainModule.FileName));
+            executables.Add(Path.Combine(ApplicationPathHelper.GetApplicationPath(), "CaptureAndTray.exe"));
+            return executables;
+        }
+
+
+        /// <summary>
+        /// These flags override whatever the factory read from the settings, so changing them there
+        /// has no effect.
+        /// </summary>
+        private static AppInformation EvaluateCompilerFeatureFlags(AppInformation appInformation)
+        {
+            appInformation.Purpose = Purpose.OpenSource;
+
+            appInformation.Features.LiteRegistration = true;
+            appInformation.Features.Advertisements = false;
+            // With this false, MainWindow_Closing never shows the tip screen.
+            appInformation.Features.TipScreen = false;
+            appInformation.Features.Expires = true;
+
+            return appInformation;
+        }
+    }
+
+
+    internal static class Bootstrapper
+    {
+        /// <summary>
+        /// Runs with the activated hub and takes its dependencies from the activation context.
+        /// </summary>
+        private static void SetupMessageHub(IActivatedEventArgs<Easy.MessageHub.MessageHub> args)
+        {
+            Easy.MessageHub.MessageHub messageHub = args.Instance;
+            AppInformation appInformation = args.Context.Resolve<AppInformation>();
+            IAbLog _log = args.Context.Resolve<IAbLog>();
+            _log?.Debug("Setting up MessageHub");
+
+            // The global handler is added only in debug mode and logs every published message with
+            // its type.
+            if (appInformation.DebugMode) {
+
+                messageHub.RegisterGlobalHandler((type, eventObject) =>
+                {
+                    _log?.Debug($"Type: {type} - Event: {eventObject}");
+                });
+            }
+
+            _log?.Debug("MessageHub set up.");
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using Schirmfoto.Interfaces;
+using Schirmfoto.ViewModel.ViewModels;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Effects;
+
+namespace Schirmfoto.View.Controls
+{
+    /// <summary>
+    /// Interaktionslogik für TextField.xaml
+    /// </summary>
+    public partial class TextField : UserControl, IShape
+    {
+
+
+        private readonly MainViewModel _mainViewModel;
+
+        /// <summary>
+        /// Text box sized from its content; it starts at 100 x 25 until the first text change.
+        /// </summary>
+        public TextField(MainViewModel mainViewModel, Pen pen, double textSize)
+        {
+
+            _mainViewModel = mainViewModel;
+
+            Width = 100;
+            Height = 25;
+
+            InitializeComponent();
+
+            TextFieldBox.Foreground = pen.Brush;
+            TextFieldBox.FontSize = textSize;
+            // Focus is requested right away so typing can start once the control is shown.
+            TextFieldBox.Focus();
+
+            TextFieldBox.TextChanged += TextFieldBox_TextChanged;
+            TextFieldBox.LostFocus += TextFieldBox_LostFocus;
+            TextFieldBox.GotFocus += TextFieldBox_GotFocus;
+
+        }
+
+        /// <summary>
+        /// Hover glow, shown only while no tool is active and this field is not the selected shape.
+        /// </summary>
+        private DropShadowEffect _glowEffect = new DropShadowEffect()
+        {
+            Color = new System.Windows.Media.Color { A = 255, R = 255, G = 255, B = 0 },
+            Direction = 320,
+            ShadowDepth = 1,
+            Opacity = .5
+
+        };
+
+        private void TetxField_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            if (!_mainViewModel.ToolsControlViewModel.IsToolSelected && !this.Equals(_mainViewModel.SelectedShape))
+            {
+                this.Effect = _glowEffect;
+            }
+        }
+        private void TextFieldBox_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            if (!_mainViewModel.ToolsControlViewModel.IsToolSelected && !this.Equals(_mainViewModel.SelectedShape))
+            {
+
+                this.Effect = null;
+
+            }
+        }
+        private void TextFieldBox_GotFocus(object sender, RoutedEventArgs e)
+        {
+            // A visible border marks the field while it is being edited; on focus loss it goes
+            // transparent again.
+            this.TextFieldBox.BorderBrush = Brushes.Black;
+        }
+
+        private void TextFieldBox_LostFocus(object sender, RoutedEventArgs e)
+        {
+            this.TextFieldBox.BorderBrush = Brushes.Transparent;
+        }
+
+        /// <summary>
+        /// Resizes both the inner box and the control to the measured text, so the shape bounds
+        /// follow what was typed.
+        /// </summary>
+        private void TextFieldBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            // Measures with Windows Forms GDI text metrics and the WPF font size cast to float, so
+            // the result can differ somewhat from WPF's own text layout.
+            System.Drawing.Size size = System.Windows.Forms.TextRenderer.MeasureText(this.TextFieldBox.Text, new System.Drawing.Font(this.TextFieldBox.FontFamily.ToString(), (float)this.TextFieldBox.FontSize));
+
+            this.TextFieldBox.Width = size.Width;
+            this.TextFieldBox.Height = size.Height;
+            this.Width = size.Width;
+            this.Height = size.Height;
+        }
+    }
+}
