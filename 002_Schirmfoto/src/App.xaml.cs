@@ -2,16 +2,12 @@ using AbCommons.Factories;
 using AbCommons.Helper;
 using AbCommons.Interfaces;
 using AbCommons.Models;
-using AbCommons.UserInterface.Views.Dialogs;
-using AbCommons.UserInterface.Views.Windows;
 using AbDefault;
-using AbDefault.Factories;
 using AbDefault.Helper;
 using AbLanguage;
 using AbLanguage.Model;
 using AbLog.Commons.Interfaces;
 using AbRegistration;
-using AbRegistration.Commons.Model;
 using Autofac;
 using Autofac.Core;
 using Schirmfoto.Properties;
@@ -145,6 +141,21 @@ namespace Schirmfoto
 
     internal static class Bootstrapper
     {
+        internal static Autofac.IContainer Container { get; private set; }
+
+        /// <summary>
+        /// The message hub is a single instance, activated (and so set up) when the container is built.
+        /// </summary>
+        public static void BuildDiContainer()
+        {
+            var builder = new ContainerBuilder();
+            builder.RegisterInstance(AbstractApplication.Log).As<IAbLog>();
+            builder.RegisterInstance(AbstractApplication.AppInformation);
+            builder.RegisterInstance(App.Settings);
+            builder.RegisterType<Easy.MessageHub.MessageHub>().As<Easy.MessageHub.IMessageHub>().SingleInstance().OnActivated(SetupMessageHub).AutoActivate();
+            Container = builder.Build();
+        }
+
         /// <summary>
         /// Runs with the activated hub and takes its dependencies from the activation context.
         /// </summary>

@@ -1,7 +1,5 @@
-using Schirmfoto.Core;
 using System.Windows;
 using System.Windows.Controls;
-using static Schirmfoto.Core.Helpers;
 
 namespace Schirmfoto.View.Controls
 {

@@ -45,6 +45,10 @@ namespace Schirmfoto.View.Controls
                 // providing the pivot under the cursor.
                 _child.RenderTransformOrigin = new Point(0.0, 0.0);
                 this.MouseWheel += Child_MouseWheel;
+                this.MouseLeftButtonDown += Child_MouseLeftButtonDown;
+                this.MouseLeftButtonUp += Child_MouseLeftButtonUp;
+                this.MouseMove += Child_MouseMove;
+                this.PreviewMouseRightButtonDown += Child_PreviewMouseRightButtonDown;
                 // Reads DataContext at the moment the child is set, so a DataContext given later
                 // is not picked up here.
                 _mainViewModel = this.DataContext as MainViewModel;

@@ -1,4 +1,3 @@
-using AbCommons.UserInterface.Views.Dialogs;
 using AbLanguage;
 using Schirmfoto.View.Dialogs;
 using Schirmfoto.ViewModel.ViewModels;
@@ -14,11 +13,9 @@ using System.Drawing;
 using System.Windows.Shapes;
 using AbCommons.Helper;
 using AbDefault;
-using Schirmfoto.View.Core;
 using Image = System.Windows.Controls.Image;
 using Point = System.Windows.Point;
 using Rectangle = System.Windows.Shapes.Rectangle;
-using Schirmfoto.Commons.Model.Interfaces;
 
 namespace Schirmfoto.View.Views
 {
@@ -77,6 +74,7 @@ namespace Schirmfoto.View.Views
                     // A file path works here as an absolute Uri.
                     var screenShot = new BitmapImage(new Uri(file.ToString()));
                     _vm.ScreenshotImageSource = screenShot;
+                    ScreenshotImage.Source = _vm.ScreenshotImageSource;
                     // Width and Height are in device-independent units, not pixels: a
                     // 2000-pixel-wide image at 192 dpi gives 1000.
                     ScreenshotImage.Width = _vm.ScreenshotImageSource.Width;

@@ -1,5 +1,3 @@
-using AbLanguage.Manager;
-using Schirmfoto.Commons.EventSystem;
 using Schirmfoto.Commons.View.Controls;
 using System.Windows.Controls;
 
