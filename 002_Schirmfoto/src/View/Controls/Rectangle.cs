@@ -31,6 +31,8 @@ namespace Schirmfoto.View.Controls
             Y1 = point.Y;
             RectWidth = 0;
             RectHeight = 0;
+            MouseEnter += Arrow_MouseEnter;
+            MouseLeave += Arrow_MouseLeave;
         }
 
         /// <summary>

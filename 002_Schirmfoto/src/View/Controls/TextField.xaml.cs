@@ -37,6 +37,8 @@ namespace Schirmfoto.View.Controls
             TextFieldBox.TextChanged += TextFieldBox_TextChanged;
             TextFieldBox.LostFocus += TextFieldBox_LostFocus;
             TextFieldBox.GotFocus += TextFieldBox_GotFocus;
+            MouseEnter += TetxField_MouseEnter;
+            TextFieldBox.MouseLeave += TextFieldBox_MouseLeave;
 
         }
 
