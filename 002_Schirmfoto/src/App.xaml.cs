@@ -77,25 +77,7 @@ namespace Schirmfoto
 
         protected override ISettings InitializeSettings(AppInformation appInformation)
         {
-            var settingsPath = ApplicationPathHelper.GetApplicationJsonSettingsPath(appInformation);
-            // Start from a fresh instance bound to the path, so a missing or unreadable file still
-            // yields usable settings.
-            var settings = new AppSettings(settingsPath);
-
-            try {
-                if (File.Exists(settingsPath)) {
-                    // A null result from Load keeps the fresh instance.
-                    settings = AppSettings.Load(settingsPath) ?? settings;
-                }
-            }
-            catch (Exception ex) {
-                // A broken file is logged and backed up, and startup goes on with default settings
-                // instead of failing.
-                Log?.Error("Loading settings failed!", ex);
-                SettingsFileBackupHelper.BackupInvalidSettingsFile(Log, settingsPath);
-            }
-
-            return settings;
+            return AppSettingsHelper.LoadAppSettings(Log, appInformation);
         }
 
         protected override void AppInitialization()
