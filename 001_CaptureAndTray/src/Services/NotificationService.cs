@@ -12,7 +12,7 @@ using CaptureAndTray.View.Controls;
 using CaptureAndTray.View.Windows;
 using CaptureAndTray.ViewModel.ViewModels;
 using Easy.MessageHub;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -531,6 +531,7 @@ namespace CaptureAndTray.Services
             // If the icon resource was not found, the list is empty and indexing it throws.
             _taskbarIcon.Icon = _iconHandles[0];
             _taskbarIcon.Visibility = Visibility.Visible;
+            _taskbarIcon.ForceCreate(false);
         }
 
         protected virtual ContextMenu CreateContextMenu()

@@ -1,4 +1,3 @@
-using CaptureAndTray.View.Base;
 
 namespace CaptureAndTray.View.Controls
 {

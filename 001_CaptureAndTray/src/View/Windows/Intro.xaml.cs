@@ -7,7 +7,6 @@ using System.Windows.Media.Imaging;
 using AbDefault;
 using AbLanguage;
 using CaptureAndTray.ViewModel.ViewModels;
-using Schirmfoto.Commons.Resources;
 
 namespace CaptureAndTray.View.Windows
 {
@@ -53,6 +52,7 @@ namespace CaptureAndTray.View.Windows
             {
                 App.Settings.DoNotShowIntro = false;
             }
+            App.Settings.Save();
 
             this.Close();
         }

@@ -2,6 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using AbDefault;
+using Autofac;
+using CaptureAndTray.ViewModel.ViewModels;
 
 namespace CaptureAndTray.View.Windows
 {
@@ -16,6 +18,13 @@ namespace CaptureAndTray.View.Windows
             InitializeComponent();
             // Logs the process id at debug level when the settings window opens.
             AbstractApplication.Log.Debug(System.Diagnostics.Process.GetCurrentProcess().Id);
+
+            DataContext = App.Container.Resolve<SettingsViewModel>();
+            Title = string.Format(AbstractApplication.Language.GetTranslation("Schirmfoto.Settings"), AbstractApplication.Language.GetTranslation("Schirmfoto.ProgramName"));
+            PlayCameraSoundCheckBox.Content = AbstractApplication.Language.GetTranslation("Schirmfoto.PlayCameraSound");
+            DefaultCaptureActionText.Text = AbstractApplication.Language.GetTranslation("Schirmfoto.DefaultCaptureAction");
+            StartOnStartupCheckBox.Content = AbstractApplication.Language.GetTranslation("Schirmfoto.StartOnStartup");
+            UsePrintKeyCheckBox.Content = AbstractApplication.Language.GetTranslation("Schirmfoto.UsePrintKey");
 
             Header.MouseLeftButtonDown += OnMoveWindow;
             Header.MouseLeave += Header_MouseLeave;

@@ -1,13 +1,10 @@
 using AbCommons.Interfaces;
 using AbCommons.ViewModels;
-using AbDefault.Model;
 using AbDefault.ViewModel.ViewModels.Settings;
-using AbDefault.ViewModel.ViewModels.SettingsExportImport;
 using AbLanguage.Interface;
 using AbLog.Commons.Interfaces;
 using AbNotification.Interface;
 using AbNotification.Model;
-using AbRegistration.Interface;
 using CaptureAndTray.Helper;
 using CaptureAndTray.Model;
 using CaptureAndTray.Model.Messages;

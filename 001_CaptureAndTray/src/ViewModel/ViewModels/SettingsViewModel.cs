@@ -1,11 +1,9 @@
 using AbAutostartManager.Model;
 using AbCommons.Commands;
 using AbCommons.Interfaces;
-using AbDefault.Model;
 using AbDefault.ViewModel.ViewModels.Settings;
 using AbLanguage.Interface;
 using AbLog.Commons.Interfaces;
-using AbRegistration.Interface;
 using CaptureAndTray.Helper;
 using CaptureAndTray.Model.Messages;
 using CaptureAndTray.Services;
