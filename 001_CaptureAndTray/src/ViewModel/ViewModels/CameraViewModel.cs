@@ -207,10 +207,14 @@ namespace CaptureAndTray.ViewModel.ViewModels
             }
         }
 
+        /// <summary>
+        /// Escape on any overlay closes all of them, with the loupe of an area overlay.
+        /// </summary>
         private void CloseOverlays(Window sender)
         {
             foreach (var overlay in _overlays.ToList())
             {
+                (overlay as IDisposable)?.Dispose();
                 overlay.Close();
             }
         }
