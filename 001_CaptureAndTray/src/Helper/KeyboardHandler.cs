@@ -28,7 +28,7 @@ namespace CaptureAndTray.Helper
         [DllImport("user32.dll")]
         private static extern bool RegisterHotKey(IntPtr hWnd, int id, uint modifiers, uint virtualKey);
 
-        [DllImport("user32.dll", EntryPoint = "UnregisterHotKey")]
+        [DllImport("user32.dll")]
         private static extern bool UnregisterHotKey(IntPtr hWnd, int id);
 
         public KeyboardHandler(Camera camera, CameraViewModel cameraViewModel)
