@@ -127,8 +127,7 @@ namespace CaptureAndTray.ViewModel.ViewModels
         /// </summary>
         private void CaptureArea(Rect area)
         {
-            using var capture = ImageTools.CaptureRegion(new Rectangle((int)area.X, (int)area.Y, (int)area.Width, (int)area.Height));
-            HandOff(ImageTools.ImageSourceForImage(capture));
+            HandOff(new Rectangle((int)area.X, (int)area.Y, (int)area.Width, (int)area.Height));
         }
 
         /// <summary>
@@ -164,6 +163,11 @@ namespace CaptureAndTray.ViewModel.ViewModels
         private void CaptureAndHandOff(Rectangle region)
         {
             PlayCaptureSound();
+            HandOff(region);
+        }
+
+        private void HandOff(Rectangle region)
+        {
             using var capture = ImageTools.CaptureRegion(region);
             HandOff(ImageTools.ImageSourceForImage(capture));
         }
