@@ -34,16 +34,11 @@ namespace CaptureAndTray
         protected override string LogFileName => StringConstants.CaptureAndTrayLogFileName;
 
         /// <summary>
-        /// The editor's program information, so both programs share one settings file, with the editor's flags.
+        /// The editor's program information, so both programs share one settings file.
         /// </summary>
         protected override AppInformation CreateAppInformation()
         {
-            var appInformation = AppInformationFactory.Create(Schirmfoto.Properties.Settings.Default.Properties);
-            appInformation.Purpose = Purpose.OpenSource;
-            appInformation.Features.LiteRegistration = true;
-            appInformation.Features.Expires = true;
-
-            return appInformation;
+            return AppInformationFactory.Create(Schirmfoto.Properties.Settings.Default.Properties);
         }
 
         protected override ISettings InitializeSettings(AppInformation appInformation)
