@@ -22,6 +22,9 @@ namespace CaptureAndTray.View.Windows
         private static extern IntPtr SetWinEventHook(uint eventMin, uint eventMax, IntPtr module, WinEventDelegate callback, uint processId, uint threadId, uint flags);
 
         [DllImport("user32.dll")]
+        private static extern IntPtr GetForegroundWindow();
+
+        [DllImport("user32.dll")]
         private static extern uint GetWindowThreadProcessId(IntPtr hwnd, out uint processId);
 
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
@@ -42,13 +45,14 @@ namespace CaptureAndTray.View.Windows
 
             _foregroundChanged = ForegroundChanged;
             SetWinEventHook(EventSystemForeground, EventSystemForeground, IntPtr.Zero, _foregroundChanged, 0, 0, 0);
+            ForegroundChanged(IntPtr.Zero, EventSystemForeground, GetForegroundWindow(), 0, 0, 0, 0);
         }
 
         private CameraViewModel ViewModel => (CameraViewModel)DataContext;
 
         /// <summary>
-        /// Records each window the user activates, but for this program's and the taskbar's, so that a capture from
-        /// the camera or the tray takes the window the user worked in before.
+        /// Records each window the user activates, and the one in the foreground at start, but for this program's and
+        /// the taskbar's, so that a capture from the camera or the tray takes the window the user worked in before.
         /// </summary>
         private void ForegroundChanged(IntPtr hook, uint eventType, IntPtr hwnd, int objectId, int childId, uint threadId, uint time)
         {
