@@ -69,14 +69,27 @@ namespace AbDefault
             _dataFolder = Path.GetDirectoryName(ApplicationPathHelper.GetApplicationJsonSettingsPath(AppInformation));
             Log = new FileLog(Path.Combine(_dataFolder, LogFileName));
 
-            _singleInstanceMutex = new Mutex(true, $"{AppInformation.CompanyName}.{ProgramName}", out bool isFirstInstance);
+            // One instance per program: a new start asks the running one to give way and waits until it has ended,
+            // which leaves the mutex abandoned to this one.
+            var instanceName = $"{AppInformation.CompanyName}.{ProgramName}";
+            var giveWay = new EventWaitHandle(false, EventResetMode.AutoReset, instanceName + ".GiveWay");
+            _singleInstanceMutex = new Mutex(true, instanceName, out bool isFirstInstance);
             if (!isFirstInstance)
             {
-                Log.Info($"{ProgramName} is already running");
-                IsShuttingDownFromSingleInstance = true;
-                Shutdown();
-                return;
+                Log.Info($"{ProgramName} is already running: it gives way");
+                giveWay.Set();
+                try
+                {
+                    _singleInstanceMutex.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                }
+
+                giveWay.Reset();
             }
+
+            ThreadPool.RegisterWaitForSingleObject(giveWay, (state, timedOut) => Dispatcher.InvokeAsync(GiveWay), null, Timeout.Infinite, true);
 
             Settings = InitializeSettings(AppInformation);
             InitializeLanguage(null, Log);
@@ -104,6 +117,16 @@ namespace AbDefault
             RestoreWindowSizeAndPosition(MainWindow);
             MainWindow.Show();
             splashScreen?.Close(TimeSpan.Zero);
+        }
+
+        /// <summary>
+        /// Another start of this program asked this one to shut down in its favour.
+        /// </summary>
+        private void GiveWay()
+        {
+            Log.Info($"{ProgramName} shuts down for a new instance");
+            IsShuttingDownFromSingleInstance = true;
+            Shutdown();
         }
 
         protected void StoreWindowSizeAndPosition(Window window)
