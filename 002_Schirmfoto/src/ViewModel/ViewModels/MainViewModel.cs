@@ -105,11 +105,14 @@ namespace Schirmfoto.ViewModel.ViewModels
             App.Settings.Save();
             Select(null);
 
+            // The brush shows the canvas as its parent sees it, centred, zoomed and panned: its view box is the
+            // screenshot's area in that space.
             var area = new Rect(0, 0, ScreenshotImageSource.Width, ScreenshotImageSource.Height);
+            var viewbox = DrawingCanvas.TransformToAncestor((Visual)VisualTreeHelper.GetParent(DrawingCanvas)).TransformBounds(area);
             var visual = new DrawingVisual();
             using (var context = visual.RenderOpen())
             {
-                context.DrawRectangle(new VisualBrush(DrawingCanvas) { Viewbox = area, ViewboxUnits = BrushMappingMode.Absolute }, null, area);
+                context.DrawRectangle(new VisualBrush(DrawingCanvas) { Viewbox = viewbox, ViewboxUnits = BrushMappingMode.Absolute }, null, area);
             }
 
             var bitmap = new RenderTargetBitmap((int)area.Width, (int)area.Height, 96, 96, PixelFormats.Pbgra32);
