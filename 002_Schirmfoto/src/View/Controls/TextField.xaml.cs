@@ -31,8 +31,9 @@ namespace Schirmfoto.View.Controls
 
             TextFieldBox.Foreground = pen.Brush;
             TextFieldBox.FontSize = textSize;
-            // Focus is requested right away so typing can start once the control is shown.
-            TextFieldBox.Focus();
+            // Focus is requested once the control is in the canvas, after the placing click has been handled, so
+            // typing can start once the control is shown.
+            Loaded += (s, e) => TextFieldBox.Focus();
 
             TextFieldBox.TextChanged += TextFieldBox_TextChanged;
             TextFieldBox.LostFocus += TextFieldBox_LostFocus;
