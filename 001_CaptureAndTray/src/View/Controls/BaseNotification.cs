@@ -23,5 +23,14 @@ namespace CaptureAndTray.View.Controls
         }
 
         public event EventHandler Close;
+
+        /// <summary>
+        /// Raises Close, which tells the notification manager to remove this notification; an event can only be
+        /// raised by the class that declares it, so derived controls call this.
+        /// </summary>
+        protected void OnClose()
+        {
+            Close?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using CaptureAndTray.ViewModel.ViewModels;
 
 namespace CaptureAndTray.View.Controls
 {
@@ -7,13 +8,18 @@ namespace CaptureAndTray.View.Controls
     public partial class NotificationControl : BaseNotification
     {
         /// <summary>
-        /// Behaviour comes from BaseNotification; this class only attaches the layout from
-        /// NotificationControl.xaml.
+        /// Behaviour comes from BaseNotification; this class attaches the layout from
+        /// NotificationControl.xaml and closes the notification when its view model reports a result.
         /// </summary>
         public NotificationControl()
         {
             // Without this call the markup is never loaded and the panel shows nothing.
             InitializeComponent();
+            DataContextChanged += (s, e) =>
+            {
+                if (e.NewValue is NotificationViewModel viewModel)
+                    viewModel.Result += _ => OnClose();
+            };
         }
     }
 }
