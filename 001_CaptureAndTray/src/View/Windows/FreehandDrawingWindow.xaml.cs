@@ -120,9 +120,9 @@ namespace CaptureAndTray.View.Windows
                         ctx.BeginFigure(_startPoint, true, false);
                         if (_points.Count > 0)
                         {
-                            // PolyBezierTo reads the points in groups of three as cubic segments;
-                            // any points left over after the last full group are not drawn.
-                            ctx.PolyBezierTo(_points, true, true);
+                            // Straight segments through every collected point, so the outline
+                            // follows the drawn path.
+                            ctx.PolyLineTo(_points, true, true);
                         }
                     }
                     this.InvalidateVisual();
@@ -162,10 +162,10 @@ namespace CaptureAndTray.View.Windows
                 // never runs as this code stands.
                 _geometryClosed = true;
                 FloatingTip.IsOpen = false;
-                // The pause and the closing of all freehand overlays keep them out of the capture
-                // that is rendered next.
-                Thread.Sleep(300);
+                // All freehand overlays are closed first, and the pause gives them time to leave
+                // the screen, which keeps them out of the capture that is rendered next.
                 CloseAllWindowInstances();
+                Thread.Sleep(300);
 
                 if (!_geometryClosed)
                 {
