@@ -187,10 +187,10 @@ namespace CaptureAndTray.View.Windows
                 tmpMouse.Y = (int)(tmpMouse.Y / _highestScaling);
 
                 // Placement runs in order, so a later match wins: by default the loupe sits 10
-                // pixels right of and below the cursor, and within 100 pixels of the right or
-                // bottom edge it moves to 110 pixels left or above, which keeps the 100-pixel
-                // loupe on screen. For example, with scaling 1.5 and the cursor at x=300, the
-                // loupe goes to 300/1.5+10 = 210.
+                // pixels right of and below the cursor, and within 100 pixels times the monitor's
+                // scaling of the right or bottom edge it moves to 110 pixels left or above, which
+                // keeps the 100-pixel loupe on screen. For example, with scaling 1.5 and the
+                // cursor at x=300, the loupe goes to 300/1.5+10 = 210.
                 if (_windowmouse.X < scn.Bounds.Width + scn.Bounds.X)
                 {
                     if (_windowmouse.X > scn.Bounds.X)
@@ -200,7 +200,7 @@ namespace CaptureAndTray.View.Windows
                 }
                 if (_windowmouse.X < scn.Bounds.Width + scn.Bounds.X)
                 {
-                    if (_windowmouse.X > scn.Bounds.Width + scn.Bounds.X - 100)
+                    if (_windowmouse.X > scn.Bounds.Width + scn.Bounds.X - 100 * scaling)
                     {
                         _gizmosX = (int)(tmpMouse.X - 110);
                     }
@@ -214,7 +214,7 @@ namespace CaptureAndTray.View.Windows
                 }
                 if (_windowmouse.Y < scn.Bounds.Height + scn.Bounds.Y)
                 {
-                    if (_windowmouse.Y > scn.Bounds.Height + scn.Bounds.Y - 100)
+                    if (_windowmouse.Y > scn.Bounds.Height + scn.Bounds.Y - 100 * scaling)
                     {
                         _gizmosY = (int)(tmpMouse.Y - 110);
                     }
@@ -226,24 +226,27 @@ namespace CaptureAndTray.View.Windows
                     {
                         _loupeWindow.Left = _gizmosX;
                         _loupeWindow.Top = _gizmosY;
+                        _desktopAreaImage?.Dispose();
                         _desktopAreaImage = ImageTools.CaptureRegion(new Rectangle(_windowmouse.X - 10, (_windowmouse.Y - 10), 20, 20));
                         // The enlarged capture is drawn first and then the crosshair arms on top
                         // of it, each a white outline with a black fill, leaving a gap of about 10
                         // pixels at the centre so the target pixel stays visible.
                         Graphics g = Graphics.FromImage(_loupeImage);
+                        using var whitePen = new Pen(System.Drawing.Color.White, 1);
                         g.DrawImage(_desktopAreaImage, _dstRect, _srcRect, GraphicsUnit.Pixel);
-                        g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), 0, _loupeImage.Height / 2 - 1, _loupeImage.Width / 2 - 5, 3);
+                        g.DrawRectangle(whitePen, 0, _loupeImage.Height / 2 - 1, _loupeImage.Width / 2 - 5, 3);
                         g.FillRectangle(System.Drawing.Brushes.Black, 0, _loupeImage.Height / 2, _loupeImage.Width / 2 - 6, 2);
-                        g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), _loupeImage.Width / 2 + 5, _loupeImage.Height / 2 - 1, _loupeImage.Width, 3);
+                        g.DrawRectangle(whitePen, _loupeImage.Width / 2 + 5, _loupeImage.Height / 2 - 1, _loupeImage.Width, 3);
                         g.FillRectangle(System.Drawing.Brushes.Black, _loupeImage.Width / 2 + 6, _loupeImage.Height / 2, _loupeImage.Width, 2);
-                        g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), _loupeImage.Width / 2 - 1, 0, 3, _loupeImage.Height / 2 - 5);
+                        g.DrawRectangle(whitePen, _loupeImage.Width / 2 - 1, 0, 3, _loupeImage.Height / 2 - 5);
                         g.FillRectangle(System.Drawing.Brushes.Black, _loupeImage.Width / 2, 0, 2, _loupeImage.Height / 2 - 6);
-                        g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), _loupeImage.Width / 2 - 1, _loupeImage.Height / 2 + 5, 3, _loupeImage.Height);
+                        g.DrawRectangle(whitePen, _loupeImage.Width / 2 - 1, _loupeImage.Height / 2 + 5, 3, _loupeImage.Height);
                         g.FillRectangle(System.Drawing.Brushes.Black, _loupeImage.Width / 2, _loupeImage.Height / 2 + 6, 2, _loupeImage.Height);
 
                         if (_loupeImage != null)
                         {
-                            var img = ImageTools.ImageSourceForImage(ImageTools.ClipToCircle(_loupeImage, System.Drawing.Color.Transparent));
+                            using var circle = ImageTools.ClipToCircle(_loupeImage, System.Drawing.Color.Transparent);
+                            var img = ImageTools.ImageSourceForImage(circle);
                             _loupeWindow.loupeImg.Source = img;
                             if (g != null)
                             {
@@ -317,12 +320,12 @@ namespace CaptureAndTray.View.Windows
         {
             try
             {
-                // The loupe is closed and the tip hidden before capturing, and the pause gives the
-                // overlays time to leave the screen so they do not end up in the capture.
+                // The loupe is closed and the tip hidden before capturing, and the pause after the
+                // loop below gives the overlays time to leave the screen so they do not end up in
+                // the capture.
                 Dispose();
                 _mousePressed = false;
                 FloatingTip.IsOpen = false;
-                Thread.Sleep(500);
                 // Every DrawingWindow, including this one, is closed before the capture runs.
                 WindowCollection wc = System.Windows.Application.Current.Windows;
                 for (int i = 0; i < wc.Count; i++)
@@ -340,6 +343,7 @@ namespace CaptureAndTray.View.Windows
                         wc[i].Close();
                     }
                 }
+                Thread.Sleep(500);
 
                 CameraViewModel cameraViewModel = this.DataContext as CameraViewModel;
                 if (cameraViewModel != null)
