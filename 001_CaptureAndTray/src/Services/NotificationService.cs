@@ -136,6 +136,8 @@ namespace CaptureAndTray.Services
                     _dispatcher.Invoke(() =>
                     {
                         _traySettings = new TraySettings();
+                        // Closed by other means than the close button (Alt+F4), the window is forgotten too.
+                        _traySettings.Closed += (s, a) => _traySettings = null;
                         _traySettings.Show();
 
                         _traySettings.Activate();
@@ -581,7 +583,8 @@ namespace CaptureAndTray.Services
 
             if (iconStreamResource != null)
             {
-                Stream iconStream = iconStreamResource.Stream;
+                // The icon reads the whole stream when it is created, so the stream is released after it.
+                using Stream iconStream = iconStreamResource.Stream;
                 // Loaded at the system small-icon size to suit the tray.
                 _iconHandles.Add(new System.Drawing.Icon(iconStream, System.Windows.Forms.SystemInformation.SmallIconSize));
             }
