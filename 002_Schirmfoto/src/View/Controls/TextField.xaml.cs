@@ -91,7 +91,8 @@ namespace Schirmfoto.View.Controls
         {
             // Measures with Windows Forms GDI text metrics and the WPF font size cast to float, so
             // the result can differ somewhat from WPF's own text layout.
-            System.Drawing.Size size = System.Windows.Forms.TextRenderer.MeasureText(this.TextFieldBox.Text, new System.Drawing.Font(this.TextFieldBox.FontFamily.ToString(), (float)this.TextFieldBox.FontSize));
+            using var font = new System.Drawing.Font(this.TextFieldBox.FontFamily.ToString(), (float)this.TextFieldBox.FontSize);
+            System.Drawing.Size size = System.Windows.Forms.TextRenderer.MeasureText(this.TextFieldBox.Text, font);
 
             this.TextFieldBox.Width = size.Width;
             this.TextFieldBox.Height = size.Height;

@@ -44,10 +44,17 @@ namespace Schirmfoto.View.Controls
                 // Zero origin makes scaling happen around the top-left corner, with the translate
                 // providing the pivot under the cursor.
                 _child.RenderTransformOrigin = new Point(0.0, 0.0);
+                // The handlers sit on this border, not on the child, so a handler left from an
+                // earlier child is removed first and each event is handled once.
+                this.MouseWheel -= Child_MouseWheel;
                 this.MouseWheel += Child_MouseWheel;
+                this.MouseLeftButtonDown -= Child_MouseLeftButtonDown;
                 this.MouseLeftButtonDown += Child_MouseLeftButtonDown;
+                this.MouseLeftButtonUp -= Child_MouseLeftButtonUp;
                 this.MouseLeftButtonUp += Child_MouseLeftButtonUp;
+                this.MouseMove -= Child_MouseMove;
                 this.MouseMove += Child_MouseMove;
+                this.PreviewMouseRightButtonDown -= Child_PreviewMouseRightButtonDown;
                 this.PreviewMouseRightButtonDown += Child_PreviewMouseRightButtonDown;
                 // Reads DataContext at the moment the child is set, so a DataContext given later
                 // is not picked up here.

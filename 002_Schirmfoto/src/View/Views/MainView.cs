@@ -118,7 +118,8 @@ namespace Schirmfoto.View.Views
                 AbstractApplication.Log?.Error("An error was occured during transferring the clipboard content", ex);
             }
 
-            return true;
+            // Loaded only when the view model holds the image; a failure above leaves it unset.
+            return _vm?.ScreenshotImageSource != null;
         }
     }
 }
