@@ -49,7 +49,8 @@ namespace Schirmfoto.Commons.Helper
 
         public static int LastIndexOf<T>(this IList<T> list, T item)
         {
-            // Lists other than List<T> are scanned from the end, comparing with Equals.
+            // Lists other than List<T> are scanned from the end, comparing with the default
+            // equality comparer as List<T> does, so null elements and items compare too.
             if (list is List<T> lst)
             {
                 return lst.LastIndexOf(item);
@@ -58,7 +59,7 @@ namespace Schirmfoto.Commons.Helper
             var count = list.Count;
             for (var i = count - 1; i >= 0; --i)
             {
-                if (list[i].Equals(item))
+                if (EqualityComparer<T>.Default.Equals(list[i], item))
                 {
                     return i;
                 }

@@ -33,7 +33,7 @@ namespace Schirmfoto.Commons.Helper
         {
             try
             {
-                TaskService service = new TaskService();
+                using TaskService service = new TaskService();
                 service.RootFolder.DeleteTask(StringConstants.AutostartTaskName, true);
             }
             catch

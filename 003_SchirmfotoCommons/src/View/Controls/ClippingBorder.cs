@@ -109,7 +109,9 @@ namespace Schirmfoto.Commons.View.Controls
             {
                 if (Circular)
                 {
-                    _oldCornerRadius = CornerRadius;
+                    // Kept from the first time Circular applies, so a second run (OnLoaded, a
+                    // reload) does not store the circular radius in its place.
+                    _oldCornerRadius ??= CornerRadius;
                     // Before layout, ActualWidth and ActualHeight are 0, so this gives radius 0.
                     // OnLoaded runs this again once real sizes exist.
                     InternalSetCornerRadius(new CornerRadius(Math.Min(ActualHeight, ActualWidth) / 2));
@@ -117,6 +119,7 @@ namespace Schirmfoto.Commons.View.Controls
                 else if (_oldCornerRadius != null)
                 {
                     InternalSetCornerRadius(_oldCornerRadius.Value);
+                    _oldCornerRadius = null;
                 }
             }
 

@@ -29,8 +29,8 @@ namespace Schirmfoto.Commons.View.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Only true writes the parameter back. False leaves the source untouched.
-            if (!value.Equals(true))
+            // Only true writes the parameter back. False or null leaves the source untouched.
+            if (!Equals(value, true))
             {
                 return Binding.DoNothing;
             }

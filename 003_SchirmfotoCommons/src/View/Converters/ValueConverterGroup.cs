@@ -143,7 +143,7 @@ namespace Schirmfoto.Commons.View.Converters
             {
                 updated = e.NewItems;
             }
-            else if (e.Action == NotifyCollectionChangedAction.Remove)
+            if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace)
             {
                 foreach (IValueConverter converter in e.OldItems)
                 {
@@ -185,7 +185,7 @@ namespace Schirmfoto.Commons.View.Converters
         private void ValidateConverters()
         {
             ValueConversionAttribute attribute = null;
-            foreach (var nextAttribute in this._attributes.Values)
+            foreach (var nextAttribute in this._converters.Select(converter => this._attributes[converter]))
             {
                 if (attribute != null)
                 {
