@@ -31,8 +31,8 @@ namespace Schirmfoto.View.Controls
             Y1 = point.Y;
             RectWidth = 0;
             RectHeight = 0;
-            MouseEnter += Arrow_MouseEnter;
-            MouseLeave += Arrow_MouseLeave;
+            MouseEnter += Rectangle_MouseEnter;
+            MouseLeave += Rectangle_MouseLeave;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Schirmfoto.View.Controls
 
         };
 
-        private void Arrow_MouseEnter(object sender, MouseEventArgs e)
+        private void Rectangle_MouseEnter(object sender, MouseEventArgs e)
         {
             // Assumes the stroke is a SolidColorBrush; any other brush type throws an invalid cast
             // here.
@@ -65,7 +65,7 @@ namespace Schirmfoto.View.Controls
                 this.Effect = _glowEffect;
             }
         }
-        private void Arrow_MouseLeave(object sender, MouseEventArgs e)
+        private void Rectangle_MouseLeave(object sender, MouseEventArgs e)
         {
             // Same condition as on enter, so the effect of a selected shape is left in place when
             // the mouse leaves.
@@ -153,10 +153,10 @@ namespace Schirmfoto.View.Controls
             }
         }
 
-        private void InternalDrawRectGeometry(RectangleGeometry context)
+        private void InternalDrawRectGeometry(RectangleGeometry geometry)
         {
             var startPoint = new Point(X1, Y1);
-            context.Rect = new Rect(startPoint, new System.Windows.Size(RectWidth, RectHeight));
+            geometry.Rect = new Rect(startPoint, new System.Windows.Size(RectWidth, RectHeight));
         }
     }
 }

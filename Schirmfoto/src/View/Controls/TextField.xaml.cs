@@ -38,7 +38,7 @@ namespace Schirmfoto.View.Controls
             TextFieldBox.TextChanged += TextFieldBox_TextChanged;
             TextFieldBox.LostFocus += TextFieldBox_LostFocus;
             TextFieldBox.GotFocus += TextFieldBox_GotFocus;
-            MouseEnter += TetxField_MouseEnter;
+            MouseEnter += TextField_MouseEnter;
             TextFieldBox.MouseLeave += TextFieldBox_MouseLeave;
 
         }
@@ -55,7 +55,7 @@ namespace Schirmfoto.View.Controls
 
         };
 
-        private void TetxField_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        private void TextField_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
             if (!_mainViewModel.ToolsControlViewModel.IsToolSelected && !this.Equals(_mainViewModel.SelectedShape))
             {

@@ -131,15 +131,15 @@ namespace Schirmfoto.View.Controls
                         tt.X = absoluteX - relative.X * st.ScaleX;
                         tt.Y = absoluteY - relative.Y * st.ScaleY;
 
-                        if (this.DataContext is MainViewModel mw)
+                        if (this.DataContext is MainViewModel viewModel)
                         {
                             // Strips '%' signs and parses the rest; if parsing fails, oldPer is 0
                             // and the label counts from there.
-                            short.TryParse(mw.ZoomValueBoxText.Trim('%'), out short oldPer);
+                            short.TryParse(viewModel.ZoomValueBoxText.Trim('%'), out short oldPer);
                             // Steps of 10 percent match the 0.1 scale step. The label is changed
                             // even when the step above was not applied.
                             int newPer = (e.Delta > 0) ? oldPer + 10 : oldPer - 10;
-                            mw.ZoomValueBoxText = $"{newPer.ToString()} {"%"}";
+                            viewModel.ZoomValueBoxText = $"{newPer.ToString()} {"%"}";
                             // Blocks the UI thread for 200 ms so the move cursor stays visible
                             // before it is set back.
                             Thread.Sleep(200);
