@@ -29,7 +29,7 @@ namespace CaptureAndTray.View.Windows
         /// Scaling of the monitor this window was opened for; cursor coordinates are divided by it
         /// to turn physical pixels into the units used to place the loupe.
         /// </summary>
-        private readonly float _highestScaling = 1;
+        private readonly float _windowScaling = 1;
         /// <summary>
         /// Reused 100x100 canvas for the loupe; it matches _dstRect, so the 20x20 capture is
         /// enlarged five times.
@@ -43,15 +43,15 @@ namespace CaptureAndTray.View.Windows
         private Rect _drawnRect;
         private bool _mousePressed;
         private Loupe _loupeWindow;
-        private Point _windowmouse;
+        private Point _cursorPosition;
         private Bitmap _desktopAreaImage;
         /// <summary>
         /// Source area of the capture: 20x20 pixels centred on the cursor, 10 pixels to each side.
         /// </summary>
         private Rectangle _srcRect = new Rectangle(0, 0, 20, 20);
         private Rectangle _dstRect = new Rectangle(0, 0, 100, 100);
-        private int _gizmosX;
-        private int _gizmosY;
+        private int _loupeLeft;
+        private int _loupeTop;
         #endregion
 
         #region DllImports
@@ -97,7 +97,7 @@ namespace CaptureAndTray.View.Windows
                 }
             };
 
-            _highestScaling = DpiHelper.GetDpiScalingForMonitor(System.Windows.Forms.Screen.AllScreens[scn]);
+            _windowScaling = DpiHelper.GetDpiScalingForMonitor(System.Windows.Forms.Screen.AllScreens[scn]);
             Left = xstart;
             Top = ystart;
             Width = xwidth;
@@ -179,44 +179,44 @@ namespace CaptureAndTray.View.Windows
                     }
                 }
 
-                _windowmouse = ImageTools.GetCursorPosition();
-                var scn = System.Windows.Forms.Screen.FromPoint(new System.Drawing.Point(_windowmouse.X, _windowmouse.Y));
+                _cursorPosition = ImageTools.GetCursorPosition();
+                var scn = System.Windows.Forms.Screen.FromPoint(new System.Drawing.Point(_cursorPosition.X, _cursorPosition.Y));
                 float scaling = DpiHelper.GetDpiScalingForMonitor(scn);
-                Point tmpMouse = _windowmouse;
-                tmpMouse.X = (int)(tmpMouse.X / _highestScaling);
-                tmpMouse.Y = (int)(tmpMouse.Y / _highestScaling);
+                Point scaledCursor = _cursorPosition;
+                scaledCursor.X = (int)(scaledCursor.X / _windowScaling);
+                scaledCursor.Y = (int)(scaledCursor.Y / _windowScaling);
 
                 // Placement runs in order, so a later match wins: by default the loupe sits 10
                 // pixels right of and below the cursor, and within 100 pixels times the monitor's
                 // scaling of the right or bottom edge it moves to 110 pixels left or above, which
                 // keeps the 100-pixel loupe on screen. For example, with scaling 1.5 and the
                 // cursor at x=300, the loupe goes to 300/1.5+10 = 210.
-                if (_windowmouse.X < scn.Bounds.Width + scn.Bounds.X)
+                if (_cursorPosition.X < scn.Bounds.Width + scn.Bounds.X)
                 {
-                    if (_windowmouse.X > scn.Bounds.X)
+                    if (_cursorPosition.X > scn.Bounds.X)
                     {
-                        _gizmosX = (int)(tmpMouse.X + 10);
+                        _loupeLeft = (int)(scaledCursor.X + 10);
                     }
                 }
-                if (_windowmouse.X < scn.Bounds.Width + scn.Bounds.X)
+                if (_cursorPosition.X < scn.Bounds.Width + scn.Bounds.X)
                 {
-                    if (_windowmouse.X > scn.Bounds.Width + scn.Bounds.X - 100 * scaling)
+                    if (_cursorPosition.X > scn.Bounds.Width + scn.Bounds.X - 100 * scaling)
                     {
-                        _gizmosX = (int)(tmpMouse.X - 110);
+                        _loupeLeft = (int)(scaledCursor.X - 110);
                     }
                 }
-                if (_windowmouse.Y < scn.Bounds.Height + scn.Bounds.Y)
+                if (_cursorPosition.Y < scn.Bounds.Height + scn.Bounds.Y)
                 {
-                    if (_windowmouse.Y > scn.Bounds.Y)
+                    if (_cursorPosition.Y > scn.Bounds.Y)
                     {
-                        _gizmosY = (int)(tmpMouse.Y + 10);
+                        _loupeTop = (int)(scaledCursor.Y + 10);
                     }
                 }
-                if (_windowmouse.Y < scn.Bounds.Height + scn.Bounds.Y)
+                if (_cursorPosition.Y < scn.Bounds.Height + scn.Bounds.Y)
                 {
-                    if (_windowmouse.Y > scn.Bounds.Height + scn.Bounds.Y - 100 * scaling)
+                    if (_cursorPosition.Y > scn.Bounds.Height + scn.Bounds.Y - 100 * scaling)
                     {
-                        _gizmosY = (int)(tmpMouse.Y - 110);
+                        _loupeTop = (int)(scaledCursor.Y - 110);
                     }
                 }
 
@@ -224,10 +224,10 @@ namespace CaptureAndTray.View.Windows
                 {
                     try
                     {
-                        _loupeWindow.Left = _gizmosX;
-                        _loupeWindow.Top = _gizmosY;
+                        _loupeWindow.Left = _loupeLeft;
+                        _loupeWindow.Top = _loupeTop;
                         _desktopAreaImage?.Dispose();
-                        _desktopAreaImage = ImageTools.CaptureRegion(new Rectangle(_windowmouse.X - 10, (_windowmouse.Y - 10), 20, 20));
+                        _desktopAreaImage = ImageTools.CaptureRegion(new Rectangle(_cursorPosition.X - 10, (_cursorPosition.Y - 10), 20, 20));
                         // The enlarged capture is drawn first and then the crosshair arms on top
                         // of it, each a white outline with a black fill, leaving a gap of about 10
                         // pixels at the centre so the target pixel stays visible.
@@ -306,8 +306,8 @@ namespace CaptureAndTray.View.Windows
 
                     // The tip is placed at a fixed offset from the loupe position, so it appears
                     // just under the 100-pixel loupe.
-                    FloatingTip.HorizontalOffset = (_gizmosX + 20);
-                    FloatingTip.VerticalOffset = (_gizmosY + 125);
+                    FloatingTip.HorizontalOffset = (_loupeLeft + 20);
+                    FloatingTip.VerticalOffset = (_loupeTop + 125);
                 }
             }
             catch (Exception)
