@@ -180,7 +180,7 @@ namespace CaptureAndTray.View.Windows
                 }
 
                 _cursorPosition = ImageTools.GetCursorPosition();
-                var scn = System.Windows.Forms.Screen.FromPoint(new System.Drawing.Point(_cursorPosition.X, _cursorPosition.Y));
+                var scn = System.Windows.Forms.Screen.FromPoint(_cursorPosition);
                 float scaling = DpiHelper.GetDpiScalingForMonitor(scn);
                 Point scaledCursor = _cursorPosition;
                 scaledCursor.X = (int)(scaledCursor.X / _windowScaling);
@@ -195,28 +195,28 @@ namespace CaptureAndTray.View.Windows
                 {
                     if (_cursorPosition.X > scn.Bounds.X)
                     {
-                        _loupeLeft = (int)(scaledCursor.X + 10);
+                        _loupeLeft = scaledCursor.X + 10;
                     }
                 }
                 if (_cursorPosition.X < scn.Bounds.Width + scn.Bounds.X)
                 {
                     if (_cursorPosition.X > scn.Bounds.Width + scn.Bounds.X - 100 * scaling)
                     {
-                        _loupeLeft = (int)(scaledCursor.X - 110);
+                        _loupeLeft = scaledCursor.X - 110;
                     }
                 }
                 if (_cursorPosition.Y < scn.Bounds.Height + scn.Bounds.Y)
                 {
                     if (_cursorPosition.Y > scn.Bounds.Y)
                     {
-                        _loupeTop = (int)(scaledCursor.Y + 10);
+                        _loupeTop = scaledCursor.Y + 10;
                     }
                 }
                 if (_cursorPosition.Y < scn.Bounds.Height + scn.Bounds.Y)
                 {
                     if (_cursorPosition.Y > scn.Bounds.Height + scn.Bounds.Y - 100 * scaling)
                     {
-                        _loupeTop = (int)(scaledCursor.Y - 110);
+                        _loupeTop = scaledCursor.Y - 110;
                     }
                 }
 
@@ -227,7 +227,7 @@ namespace CaptureAndTray.View.Windows
                         _loupeWindow.Left = _loupeLeft;
                         _loupeWindow.Top = _loupeTop;
                         _desktopAreaImage?.Dispose();
-                        _desktopAreaImage = ImageTools.CaptureRegion(new Rectangle(_cursorPosition.X - 10, (_cursorPosition.Y - 10), 20, 20));
+                        _desktopAreaImage = ImageTools.CaptureRegion(new Rectangle(_cursorPosition.X - 10, _cursorPosition.Y - 10, 20, 20));
                         // The enlarged capture is drawn first and then the crosshair arms on top
                         // of it, each a white outline with a black fill, leaving a gap of about 10
                         // pixels at the centre so the target pixel stays visible.
@@ -278,19 +278,17 @@ namespace CaptureAndTray.View.Windows
                 if (_mousePressed)
                 {
 
-                    var w = (double)System.Windows.Forms.Control.MousePosition.X - (double)_customRect.Left;
-                    var h = (double)System.Windows.Forms.Control.MousePosition.Y - (double)_customRect.Top;
+                    var w = System.Windows.Forms.Control.MousePosition.X - _customRect.Left;
+                    var h = System.Windows.Forms.Control.MousePosition.Y - _customRect.Top;
                     if (w >= 0 && h >= 0)
                     {
                         InvalidateVisual();
                         var sw = e.GetPosition(this).X;
                         var sh = e.GetPosition(this).Y;
+                        if (sw - _drawnRect.Left >= 0 && sh - _drawnRect.Top >= 0)
                         {
-                            if (((w >= 0) && (h >= 0)) && ((sw - _drawnRect.Left) >= 0) && ((sh - _drawnRect.Top) >= 0))
-                            {
-                                _customRect = new Rect((double)_customRect.Left, (double)_customRect.Top, w, h);
-                                _drawnRect = new Rect((double)_drawnRect.Left, (double)_drawnRect.Top, sw - (double)_drawnRect.Left, sh - (double)_drawnRect.Top);
-                            }
+                            _customRect = new Rect(_customRect.Left, _customRect.Top, w, h);
+                            _drawnRect = new Rect(_drawnRect.Left, _drawnRect.Top, sw - _drawnRect.Left, sh - _drawnRect.Top);
                         }
                     }
 
@@ -302,12 +300,11 @@ namespace CaptureAndTray.View.Windows
                     // The tip shows the raw screen-pixel deltas, so it can show negative values
                     // even when the rectangle was not updated.
                     TipTextBlock.Text = w.ToString() + " x " + h.ToString();
-                    System.Windows.Input.Mouse.GetPosition(this);
 
                     // The tip is placed at a fixed offset from the loupe position, so it appears
                     // just under the 100-pixel loupe.
-                    FloatingTip.HorizontalOffset = (_loupeLeft + 20);
-                    FloatingTip.VerticalOffset = (_loupeTop + 125);
+                    FloatingTip.HorizontalOffset = _loupeLeft + 20;
+                    FloatingTip.VerticalOffset = _loupeTop + 125;
                 }
             }
             catch (Exception)
@@ -330,7 +327,7 @@ namespace CaptureAndTray.View.Windows
                 WindowCollection wc = System.Windows.Application.Current.Windows;
                 for (int i = 0; i < wc.Count; i++)
                 {
-                    if (wc[i] != null && wc[i].Title.Contains("DrawingWindow") && wc[i] != null)
+                    if (wc[i] != null && wc[i].Title.Contains("DrawingWindow"))
                     {
                         try
                         {

@@ -127,8 +127,8 @@ namespace CaptureAndTray.View.Windows
                     }
                     this.InvalidateVisual();
 
-                    var w = _endPoint.X - (double)_startPoint.X;
-                    var h = _endPoint.Y - (double)_startPoint.Y;
+                    var w = _endPoint.X - _startPoint.X;
+                    var h = _endPoint.Y - _startPoint.Y;
                     if (w >= 0 && h >= 0)
                     {
                         InvalidateVisual();
@@ -205,13 +205,12 @@ namespace CaptureAndTray.View.Windows
             if (cameraViewModel != null)
             {
                 cameraViewModel.PlayCaptureSound();
-                StreamGeometry transGeo = _geometry;
                 // It is frozen before being handed off, so it can no longer be changed and can be
                 // used from other threads.
-                transGeo.Freeze();
+                _geometry.Freeze();
 
                 List<object> transViewObjects = new List<object>();
-                transViewObjects.Add(transGeo);
+                transViewObjects.Add(_geometry);
                 transViewObjects.Add(_absoluteStartPoint);
                 transViewObjects.Add(_dpiX);
                 transViewObjects.Add(_dpiY);
