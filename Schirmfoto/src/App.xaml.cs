@@ -96,7 +96,7 @@ namespace Schirmfoto
             List<string> executables = new List<string>();
 
 
-            executables.Add(Path.Combine(Process.GetCurrentProcess().MainModule.FileName));
+            executables.Add(Process.GetCurrentProcess().MainModule.FileName);
             executables.Add(Path.Combine(ApplicationPathHelper.GetApplicationPath(), "CaptureAndTray.exe"));
             return executables;
         }
@@ -145,8 +145,8 @@ namespace Schirmfoto
         {
             Easy.MessageHub.MessageHub messageHub = args.Instance;
             AppInformation appInformation = args.Context.Resolve<AppInformation>();
-            IAbLog _log = args.Context.Resolve<IAbLog>();
-            _log?.Debug("Setting up MessageHub");
+            IAbLog log = args.Context.Resolve<IAbLog>();
+            log?.Debug("Setting up MessageHub");
 
             // The global handler is added only in debug mode and logs every published message with
             // its type.
@@ -154,11 +154,11 @@ namespace Schirmfoto
 
                 messageHub.RegisterGlobalHandler((type, eventObject) =>
                 {
-                    _log?.Debug($"Type: {type} - Event: {eventObject}");
+                    log?.Debug($"Type: {type} - Event: {eventObject}");
                 });
             }
 
-            _log?.Debug("MessageHub set up.");
+            log?.Debug("MessageHub set up.");
         }
     }
 }

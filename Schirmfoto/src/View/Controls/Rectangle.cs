@@ -41,7 +41,7 @@ namespace Schirmfoto.View.Controls
         /// </summary>
         private DropShadowEffect _glowEffect = new DropShadowEffect()
         {
-            Color = new System.Windows.Media.Color { A = 255, R = 255, G = 255, B = 0 },
+            Color = Colors.Yellow,
             Direction = 320,
             ShadowDepth = 1,
             Opacity = .5
@@ -98,28 +98,28 @@ namespace Schirmfoto.View.Controls
         public static readonly DependencyProperty X1Property =
             DependencyProperty.Register("X1", typeof(double),
             typeof(Rectangle),
-            new FrameworkPropertyMetadata((double)0.0,
+            new FrameworkPropertyMetadata(0.0,
                 FrameworkPropertyMetadataOptions.AffectsMeasure |
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty Y1Property =
             DependencyProperty.Register("Y1", typeof(double),
             typeof(Rectangle),
-            new FrameworkPropertyMetadata((double)0.0,
+            new FrameworkPropertyMetadata(0.0,
                 FrameworkPropertyMetadataOptions.AffectsMeasure |
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty RectWidthProperty =
             DependencyProperty.Register("RectWidth", typeof(double),
             typeof(Rectangle),
-            new FrameworkPropertyMetadata((double)0.0,
+            new FrameworkPropertyMetadata(0.0,
                 FrameworkPropertyMetadataOptions.AffectsMeasure |
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty RectHeightProperty =
             DependencyProperty.Register("RectHeight", typeof(double),
             typeof(Rectangle),
-            new FrameworkPropertyMetadata((double)0.0,
+            new FrameworkPropertyMetadata(0.0,
                 FrameworkPropertyMetadataOptions.AffectsMeasure |
                 FrameworkPropertyMetadataOptions.AffectsRender));
 

@@ -48,7 +48,7 @@ namespace Schirmfoto.View.Controls
         /// </summary>
         private DropShadowEffect _glowEffect = new DropShadowEffect()
         {
-            Color = new System.Windows.Media.Color { A = 255, R = 255, G = 255, B = 0 },
+            Color = Colors.Yellow,
             Direction = 320,
             ShadowDepth = 1,
             Opacity = .5

@@ -139,7 +139,7 @@ namespace Schirmfoto.View.Controls
                             // Steps of 10 percent match the 0.1 scale step. The label is changed
                             // even when the step above was not applied.
                             int newPer = (e.Delta > 0) ? oldPer + 10 : oldPer - 10;
-                            viewModel.ZoomValueBoxText = $"{newPer.ToString()} {"%"}";
+                            viewModel.ZoomValueBoxText = $"{newPer} %";
                             // Blocks the UI thread for 200 ms so the move cursor stays visible
                             // before it is set back.
                             Thread.Sleep(200);

@@ -70,10 +70,9 @@ namespace Schirmfoto.View.Views
             try {
                 var file = App.Settings?.WebscreenshotPath;
 
-                if (file != null && File.Exists(file.ToString())) {
+                if (file != null && File.Exists(file)) {
                     // A file path works here as an absolute Uri.
-                    var screenShot = new BitmapImage(new Uri(file.ToString()));
-                    _vm.ScreenshotImageSource = screenShot;
+                    _vm.ScreenshotImageSource = new BitmapImage(new Uri(file));
                     ScreenshotImage.Source = _vm.ScreenshotImageSource;
                     // Width and Height are in device-independent units, not pixels: a
                     // 2000-pixel-wide image at 192 dpi gives 1000.
@@ -85,9 +84,8 @@ namespace Schirmfoto.View.Views
                     // clipboard.
                     App.Settings.WebscreenshotPath = null;
                 }
-                    else if (Clipboard.ContainsImage()) {
-                    BitmapSource image = null;
-                    image = Clipboard.GetImage();
+                else if (Clipboard.ContainsImage()) {
+                    BitmapSource image = Clipboard.GetImage();
                     ScreenshotImage.Source = image;
                     _vm.ScreenshotImageSource = image;
                     ScreenshotImage.Width = _vm.ScreenshotImageSource.Width;
