@@ -102,7 +102,7 @@ namespace Schirmfoto.Commons.Helper
                 {
                     // A blank path is replaced by Pictures\Schirmfoto and written back into the
                     // settings object. Persisting it is left to the caller.
-                    appSettings.ProgramDefaultDirectory = SetProgramDefaultDir(log);
+                    appSettings.ProgramDefaultDirectory = GetProgramDefaultDir(log);
                 }
 
                 if (!Directory.Exists(appSettings.ProgramDefaultDirectory))
@@ -141,15 +141,14 @@ namespace Schirmfoto.Commons.Helper
 
         private static bool IsProgramInstanceRunning(string processName)
         {
-            Process[] instance = Process.GetProcessesByName(processName);
-            return instance.Any();
+            return Process.GetProcessesByName(processName).Any();
         }
 
         /// <summary>
         /// Creates the Pictures folder if needed, but not the Schirmfoto subfolder;
         /// PrepareProgramDefaultDirectory creates that.
         /// </summary>
-        private static string SetProgramDefaultDir(IAbLog log)
+        private static string GetProgramDefaultDir(IAbLog log)
         {
             try
             {

@@ -15,9 +15,7 @@ namespace Schirmfoto.Commons.View.Converters
         {
             if(value is SolidColorBrush solidColorBrush)
             {
-                var brush = new SolidColorBrush(solidColorBrush.Color);
-                brush.Freeze();
-                return brush.Color;
+                return solidColorBrush.Color;
             }
             if (value is LinearGradientBrush gradientBrush)
             {
@@ -26,9 +24,7 @@ namespace Schirmfoto.Commons.View.Converters
                 // the first stop is used. An index outside the stop range throws.
                 int.TryParse(parameter?.ToString(), out index);
 
-                var brush = new SolidColorBrush(gradientBrush.GradientStops[index].Color);
-                brush.Freeze();
-                return brush.Color;
+                return gradientBrush.GradientStops[index].Color;
             }
             return null;
         }
